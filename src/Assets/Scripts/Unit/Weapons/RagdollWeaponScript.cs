@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Unit.Weapons
+{
+    /// <summary>
+    /// Adds nothing to WeaponBase.
+    /// </summary>
+    public class RagdollWeaponScript : WeaponBase
+    {
+    }
+}

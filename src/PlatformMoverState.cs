@@ -1,0 +1,11 @@
+/// <summary>
+/// States of the PlatformMover cycle.
+/// </summary>
+[System.Serializable]
+public enum PlatformMoverState
+{
+	WaitingAtStart,
+	WaitingAtDestination,
+	MovingTo,
+	MovingFrom
+}

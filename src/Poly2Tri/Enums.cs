@@ -1,0 +1,24 @@
+namespace Poly2Tri
+{
+	/// <summary>
+	/// Winding result of a point orientation test.
+	/// </summary>
+	public enum Orientation
+	{
+		CW = 0,
+		CCW = 1,
+		Collinear = 2
+	}
+
+	public enum TriangulationAlgorithm
+	{
+		DTSweep = 0
+	}
+
+	public enum TriangulationMode
+	{
+		Unconstrained = 0,
+		Constrained = 1,
+		Polygon = 2
+	}
+}
