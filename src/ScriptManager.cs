@@ -89,15 +89,14 @@ public class ScriptManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Cache is keyed by Transform instance ID only, not by T: asking the same Transform for a
-    /// second component type returns the first cached component and the cast throws.
+    /// Cached per Transform and component type, so each Transform/T pair is looked up only once.
     /// </summary>
     public static T GetComponentSelf<T>(Transform transform)
         where T : Component
     {
         lock (Current)
         {
-            var cached = Current._componentsOwnesCacheSelf.FirstOrDefault(x => x.Owner.GetInstanceID() == transform.GetInstanceID());
+            var cached = Current._componentsOwnesCacheSelf.FirstOrDefault(x => x.Owner.GetInstanceID() == transform.GetInstanceID() && x.Type == typeof(T));
 
             if (cached == null)
             {
@@ -107,7 +106,7 @@ public class ScriptManager : MonoBehaviour
                     return default(T);
                 }
 
-                Current._componentsOwnesCacheSelf.Add(new ComponentCacheEntry(transform, result));
+                Current._componentsOwnesCacheSelf.Add(new ComponentCacheEntry(transform, result, typeof(T)));
                 return result;
             }
 
@@ -126,7 +125,7 @@ public class ScriptManager : MonoBehaviour
         {
             var cached =
                 Current._componentsOwnesCacheSelfChild.FirstOrDefault(
-                    x => x.Owner.GetInstanceID() == transform.GetInstanceID());
+                    x => x.Owner.GetInstanceID() == transform.GetInstanceID() && x.Type == typeof(T));
 
             if (cached == null)
             {
@@ -141,7 +140,7 @@ public class ScriptManager : MonoBehaviour
                     return default(T);
                 }
 
-                Current._componentsOwnesCacheSelfChild.Add(new ComponentCacheEntry(transform, result));
+                Current._componentsOwnesCacheSelfChild.Add(new ComponentCacheEntry(transform, result, typeof(T)));
                 return result;
             }
 
@@ -159,7 +158,7 @@ public class ScriptManager : MonoBehaviour
         {
             var cached =
                 Current._componentsOwnesCacheSelfMulti.FirstOrDefault(
-                    x => x.Owner.GetInstanceID() == transform.GetInstanceID());
+                    x => x.Owner.GetInstanceID() == transform.GetInstanceID() && x.Type == typeof(T));
 
             if (cached == null)
             {
@@ -170,7 +169,7 @@ public class ScriptManager : MonoBehaviour
                     return new List<T>();
                 }
 
-                Current._componentsOwnesCacheSelfMulti.Add(new ComponentCacheEntryMultiple(transform, result.Select(x => (Component)x).ToList()));
+                Current._componentsOwnesCacheSelfMulti.Add(new ComponentCacheEntryMultiple(transform, result.Select(x => (Component)x).ToList(), typeof(T)));
                 return result;
             }
 
@@ -191,7 +190,7 @@ public class ScriptManager : MonoBehaviour
         {
             var cached =
                 Current._componentsOwnesCacheSelfChildMulti.FirstOrDefault(
-                    x => x.Owner.GetInstanceID() == transform.GetInstanceID());
+                    x => x.Owner.GetInstanceID() == transform.GetInstanceID() && x.Type == typeof(T));
 
             if (cached == null)
             {
@@ -203,7 +202,7 @@ public class ScriptManager : MonoBehaviour
                     return new List<T>();
                 }
 
-                Current._componentsOwnesCacheSelfChildMulti.Add(new ComponentCacheEntryMultiple(transform, result.Select(x => (Component)x).ToList()));
+                Current._componentsOwnesCacheSelfChildMulti.Add(new ComponentCacheEntryMultiple(transform, result.Select(x => (Component)x).ToList(), typeof(T)));
                 return result;
             }
 

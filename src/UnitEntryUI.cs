@@ -107,7 +107,7 @@ public class UnitEntryUI : MonoBehaviour, IPointerClickHandler
         // The label shows the price, 100 unless set in the inspector.
         Text.text = Price.ToString();
 
-        if (UnitType == UnitTypeEnum.UnDefined) Debug.LogWarningFormat("UnitType not defined for {0}", transform.name);
+        if (UnitType == UnitTypeEnum.Undefined) Debug.LogWarningFormat("UnitType not defined for {0}", transform.name);
     }
 
     public void RefreshAllowPlacement()

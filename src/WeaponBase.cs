@@ -80,7 +80,7 @@ public class WeaponBase : MonoBehaviour
             return;
 
         var element = collision.transform.GetComponent<ElementHealth>();
-        var weapon = collision.transform.GetComponent<WeaponScript>();
+        var weapon = collision.transform.GetComponent<WeaponBase>();
 
         if (element != null)
         {

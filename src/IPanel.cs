@@ -1,0 +1,6 @@
+public interface IPanel
+{
+    bool IsActive { get; }
+
+    void OnShow();
+}
