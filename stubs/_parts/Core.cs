@@ -797,6 +797,7 @@ namespace UnityEngine
             Time.fixedDeltaTime = 0.02f;
             _fixedTime = _frameTime = Time.time = 0;
             Physics.Reset();
+            Advertisements.Advertisement.Reset();
         }
     }
 }
