@@ -458,6 +458,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Forgets what was read, so the next read comes from the file, as after a restart.</summary>
+        internal static void Reload() { _values = null; }
+
         private static void Set(string key, string value)
         {
             Values[key] = value;
@@ -788,7 +791,7 @@ namespace UnityEngine
             foreach (var go in Objects.Where(g => !before.Contains(g) && g.transform.parent == null).ToList()) Activate(go);
         }
 
-        /// <summary>Stand-in only: forgets every object, prefabs too, and resets time, for a fresh start.</summary>
+        /// <summary>Stand-in only: forgets every object, prefabs too, resets time and rereads PlayerPrefs, as a restart would.</summary>
         public static void Reset()
         {
             ClearScene();
@@ -798,6 +801,7 @@ namespace UnityEngine
             _fixedTime = _frameTime = Time.time = 0;
             Physics.Reset();
             Advertisements.Advertisement.Reset();
+            PlayerPrefs.Reload();
         }
     }
 }
