@@ -619,7 +619,7 @@ namespace UnityEngine
 
         private static GameObject CopyHierarchy(GameObject source, Transform parent, Dictionary<object, object> map)
         {
-            var copy = new GameObject(source.name.EndsWith("(Clone)") ? source.name : source.name + "(Clone)",
+            var copy = new GameObject(parent != null || source.name.EndsWith("(Clone)") ? source.name : source.name + "(Clone)",
                 source.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
             copy.SetActive(source.activeSelf);
             copy.layer = source.layer;
