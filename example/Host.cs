@@ -94,7 +94,7 @@ public static class Host
                                           && g.GetComponentInChildren<Text>().text == name);
     }
 
-    /// <summary>A pointer press, release and click on the object, then one frame.</summary>
+    /// <summary>A pointer press, release and click on the object, in the next frame's event-system turn.</summary>
     public static string Click(string name)
     {
         var target = Find(name);
@@ -105,10 +105,12 @@ public static class Host
         {
             position = target.transform.position, pressPosition = target.transform.position, pointerPress = target
         };
-        target.GetComponents<IPointerDownHandler>().ToList().ForEach(h => h.OnPointerDown(data));
-        target.GetComponents<IPointerUpHandler>().ToList().ForEach(h => h.OnPointerUp(data));
-        target.GetComponents<IPointerClickHandler>().ToList().ForEach(h => h.OnPointerClick(data));
-        Engine.RunFrame(FrameTime);
+        Engine.RunFrame(FrameTime, () =>
+        {
+            target.GetComponents<IPointerDownHandler>().ToList().ForEach(h => h.OnPointerDown(data));
+            target.GetComponents<IPointerUpHandler>().ToList().ForEach(h => h.OnPointerUp(data));
+            target.GetComponents<IPointerClickHandler>().ToList().ForEach(h => h.OnPointerClick(data));
+        });
         return null;
     }
 
@@ -116,8 +118,7 @@ public static class Host
     {
         var field = Find(name)?.GetComponent<InputField>();
         if (field == null) return "No input field '" + name + "' on screen.";
-        field.text = text;
-        Engine.RunFrame(FrameTime);
+        Engine.RunFrame(FrameTime, () => field.text = text);
         return null;
     }
 

@@ -13,7 +13,7 @@ public static partial class Scenes
         new UnitConfigurationEntrySO { UnitType = UnitTypeEnum.Crossbow_8, Name = "Archer", Damage = 40, TotalHealth = 100, AvailableFromLevel = 0, Speed = 1, Range = 10 },
         new UnitConfigurationEntrySO { UnitType = UnitTypeEnum.Skeleton_06_Mage, Name = "Mage", Damage = 35, TotalHealth = 100, AvailableFromLevel = 2, Speed = 1, Range = 8 },
         new UnitConfigurationEntrySO { UnitType = UnitTypeEnum.BombThrower_14, Name = "ChickenThrower", Damage = 30, TotalHealth = 100, AvailableFromLevel = 3, Speed = 1, Range = 9 },
-        new UnitConfigurationEntrySO { UnitType = UnitTypeEnum.Exploder_13, Name = "Bomber", Damage = 150, TotalHealth = 100, AvailableFromLevel = 4, Speed = 1.2f, Range = 3 },
+        new UnitConfigurationEntrySO { UnitType = UnitTypeEnum.Exploder_13, Name = "Bomber", Damage = 500, TotalHealth = 100, AvailableFromLevel = 4, Speed = 1.5f, Range = 6 },
         new UnitConfigurationEntrySO { UnitType = UnitTypeEnum.CannonAndArtilleryMan_16, Name = "Cannon", Damage = 120, TotalHealth = 100, AvailableFromLevel = 5, Speed = 1, Range = 0 }
     };
 

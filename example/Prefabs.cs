@@ -61,13 +61,13 @@ public static partial class Scenes
                 return Unit(name, u =>
                 {
                     var melee = u.AddComponent<MeleeController>();
-                    melee.MoveSpeed = 1.2f;
+                    melee.MoveSpeed = 1.5f;
                     melee.Range = 1;
                     melee.AttackAndMoveRange = 2;
                     var bomb = u.AddComponent<ProximityBombScript>();
-                    bomb.Range = 3;
-                    bomb.Damage = 150;
-                    bomb.TriggerDelay = 1;
+                    bomb.Range = 6;
+                    bomb.Damage = 500;
+                    bomb.TriggerDelay = 0.5f;
                     bomb.FlareTransform = Make("Flare", u, null, new Vector3(0, 2.3f, 0), false).transform;
                     u.AddComponent<Exploder>().ExplosionPrefab = Prefab("Explosion");
                 });
@@ -84,9 +84,9 @@ public static partial class Scenes
                     body.center = new Vector3(0, 0.5f, 0);
                     body.size = new Vector3(1, 1, 2);
                     gun.RotationSpeed = 30;
-                    gun.RealoadTime = 4;
+                    gun.RealoadTime = 2;
                     gun.FrontAngle = 10;
-                    gun.ProjectilePower = 14.5f;
+                    gun.ProjectilePower = 5.5f;
                     gun.Spread = 2;
                     gun.FireDelay = 0.5f;
                     gun.FireMark = Make("Muzzle", g, m => m.transform.localRotation = Quaternion.Euler(-30, 0, 0), new Vector3(0, 1, 1.2f)).transform;
@@ -135,7 +135,7 @@ public static partial class Scenes
                     p.AddComponent<SphereCollider>().radius = 0.2f;
                     var shell = p.AddComponent<ExplodingProjectile>();
                     shell.InitExplodeOnContact = true;
-                    shell.ExplosionDelay = 1.6f;
+                    shell.ExplosionDelay = 1.3f;
                     shell.ExplosionRange = 3;
                     shell.Damage = 120;
                     p.AddComponent<Exploder>().ExplosionPrefab = Prefab("Explosion");

@@ -52,10 +52,6 @@ public class RuleTests : GameTest
         AssertOpen("Swordsman", "Archer");
         AssertLocked("Mage", "Cannon");
 
-        Load("Level2");
-        AssertOpen("Mage");
-        AssertLocked("ChickenThrower");
-
         LoadBeforeStart("Level0");
         All<UnitDeploymentManager>().Single().ForceUnitAvailiable = true;
         Host.Wait(0.1f);
@@ -66,6 +62,9 @@ public class RuleTests : GameTest
         AssertLocked("Mage");
 
         GameStorageManager.UnlockLevel(3);
+        Load("Level2");
+        AssertOpen("Mage");
+        AssertLocked("ChickenThrower");
         Load("CustomBattle");
         AssertOpen("Mage", "ChickenThrower", "Bomber");
         AssertLocked("Cannon");

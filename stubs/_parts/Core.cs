@@ -13,7 +13,7 @@ namespace UnityEngine
         private readonly int _id = ++_nextId;
         internal bool destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public int GetInstanceID() { return _id; }
 
@@ -157,7 +157,7 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return _gameObject; } }
         public Transform transform { get { return _gameObject.transform; } }
-        public new string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
+        public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
         public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
@@ -719,8 +719,11 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        /// <summary>Runs one frame of the given length in real seconds.</summary>
-        public static void RunFrame(float seconds)
+        /// <summary>
+        /// Runs one frame of the given length in real seconds; the host's input (the event system's
+        /// part) is carried out after the Starts and physics, before the behaviours' Update.
+        /// </summary>
+        public static void RunFrame(float seconds, Action input = null)
         {
             Time.frameCount++;
             Time.unscaledDeltaTime = seconds;
@@ -740,6 +743,7 @@ namespace UnityEngine
             if (Time.timeScale <= 0 || Time.fixedDeltaTime <= 0 || steps > 1000) _fixedTime = _frameTime;
             Time.time = _frameTime;
             Time.deltaTime = scaled;
+            input?.Invoke();
             Behaviours().ForEach(b => { if (b.started) Call(b, "Update", null); });
             foreach (var behaviour in Behaviours())
                 foreach (var coroutine in behaviour.coroutines.ToList())
