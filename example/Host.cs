@@ -47,13 +47,16 @@ public static class Host
         for (var time = 0f; time < seconds - 1e-4f && !Quitting; time += FrameTime) Engine.RunFrame(FrameTime);
     }
 
-    /// <summary>Carries out one command line; returns what went wrong, or null.</summary>
+    /// <summary>
+    /// Carries out one command line, then one more frame so that what it started (a new scene's
+    /// Starts) shows; returns what went wrong, with nothing changed, or null.
+    /// </summary>
     public static string Execute(string line)
     {
         var words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return null;
         var error = Run(words);
-        if (!Quitting) Engine.RunFrame(FrameTime);
+        if (error == null && !Quitting) Engine.RunFrame(FrameTime);
         return error;
     }
 
