@@ -9,8 +9,6 @@ namespace RootMotion.Demos
         {
             public Vector3 move;
             public Vector3 lookPos;
-            public bool crouch;
-            public bool jump;
             public int actionIndex;
         }
 
@@ -38,13 +36,9 @@ namespace RootMotion.Dynamics
             set
             {
                 if (value == _currentProp) return;
-                var previous = _currentProp;
-                _currentProp = null;
-                if (previous != null) previous.Drop();
-                if (value == null) return;
-                if (value.holder != null && value.holder != this) value.holder.currentProp = null;
+                if (_currentProp != null) _currentProp.Drop();
                 _currentProp = value;
-                value.PickUp(this);
+                if (value != null) value.PickUp(this);
             }
         }
     }
@@ -53,28 +47,14 @@ namespace RootMotion.Dynamics
     {
         public ConfigurableJoint muscle;
 
-        internal PropRoot holder;
-
-        public bool isPickedUp { get; private set; }
-
         protected virtual void OnStart() { }
         protected virtual void OnPickUp(PropRoot propRoot) { }
         protected virtual void OnDrop() { }
 
         private void Start() { OnStart(); }
 
-        internal void PickUp(PropRoot propRoot)
-        {
-            holder = propRoot;
-            isPickedUp = true;
-            OnPickUp(propRoot);
-        }
+        internal void PickUp(PropRoot propRoot) { OnPickUp(propRoot); }
 
-        internal void Drop()
-        {
-            holder = null;
-            isPickedUp = false;
-            OnDrop();
-        }
+        internal void Drop() { OnDrop(); }
     }
 }

@@ -17,15 +17,8 @@ namespace UnityEngine.Advertisements
         private static readonly Dictionary<string, ShowResult> Ready = new Dictionary<string, ShowResult>();
 
         public static bool isInitialized { get; private set; }
-        public static string gameId { get; private set; }
-        public static bool testMode { get; private set; }
 
-        public static void Initialize(string gameId, bool testMode = false)
-        {
-            Advertisement.gameId = gameId;
-            Advertisement.testMode = testMode;
-            isInitialized = true;
-        }
+        public static void Initialize(string gameId, bool testMode = false) { isInitialized = true; }
 
         public static bool IsReady(string placementId) { return placementId != null && Ready.ContainsKey(placementId); }
 
@@ -49,8 +42,6 @@ namespace UnityEngine.Advertisements
         {
             Ready.Clear();
             isInitialized = false;
-            gameId = null;
-            testMode = false;
         }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { if (call != null) _listeners.Add(call); }
 
-        public void RemoveListener(UnityAction call) { _listeners.Remove(call); }
 
         public void RemoveAllListeners() { _listeners.Clear(); }
 
