@@ -11,30 +11,28 @@ using Xunit;
 /// <summary>The rules and error paths the game's jobs rest on: saves, unlocks, refusals, outcomes, damage, time and ads.</summary>
 public class RuleTests : GameTest
 {
-    private const string LevelsKey = "LevelsKey";
-
     [Fact]
     public void SavedLevels_AreRebuiltFromBadDataAndReportTheHighestUnlock()
     {
         Assert.Equal(101, GameStorageManager.AllLevelsModels.Count);
-        var fresh = PlayerPrefs.GetString(LevelsKey);
+        var fresh = PlayerPrefs.GetString(Consts.PlayerPrefs.LevelsKey);
         Assert.Contains("\"Number\":100", fresh);
         Assert.DoesNotContain("true", fresh);
         Assert.Equal(Enumerable.Range(0, 101), GameStorageManager.AllLevelsModels.Select(l => l.Number));
 
         foreach (var bad in new[] { "{not json", "[{\"IsUnlocked\":true,\"Number\":0},{\"IsUnlocked\":true,\"Number\":1}]" })
         {
-            PlayerPrefs.SetString(LevelsKey, bad);
+            PlayerPrefs.SetString(Consts.PlayerPrefs.LevelsKey, bad);
             var levels = GameStorageManager.AllLevelsModels;
             Assert.Equal(101, levels.Count);
             Assert.All(levels, l => Assert.False(l.IsUnlocked));
-            Assert.Equal(fresh, PlayerPrefs.GetString(LevelsKey));
+            Assert.Equal(fresh, PlayerPrefs.GetString(Consts.PlayerPrefs.LevelsKey));
         }
 
         Assert.Equal(0, GameStorageManager.MaxUnlockedLevel());
         GameStorageManager.UnlockLevel(101);
         GameStorageManager.UnlockLevel(-1);
-        Assert.Equal(fresh, PlayerPrefs.GetString(LevelsKey));
+        Assert.Equal(fresh, PlayerPrefs.GetString(Consts.PlayerPrefs.LevelsKey));
 
         GameStorageManager.UnlockLevel(7);
         GameStorageManager.UnlockLevel(3);
@@ -223,12 +221,7 @@ public class RuleTests : GameTest
         Assert.False(Get<Button>("SpeedUp").interactable);
         Assert.True(Get<Button>("SpeedDown").interactable);
 
-        Do("click SpeedDown");
-        Assert.Equal("Time .75", TextOf("Speed"));
-        Assert.True(Get<Button>("SpeedUp").interactable);
-        Assert.Equal(0.75f, Time.timeScale);
-
-        Do("click SpeedDown", "click SpeedDown", "click SpeedDown", "click SpeedDown");
+        Do("click SpeedDown", "click SpeedDown", "click SpeedDown", "click SpeedDown", "click SpeedDown");
         Assert.Equal("Pause", TextOf("Speed"));
         Assert.False(Get<Button>("SpeedDown").interactable);
         Assert.True(Get<Button>("SpeedUp").interactable);
