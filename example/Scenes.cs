@@ -87,7 +87,7 @@ public static partial class Scenes
         foreach (var title in new[] { "Title", "Subtitle", "Credits" })
         {
             var tween = Ui(title + "Tween", animation).AddComponent<EasyTween>();
-            tween.Target = Text(title, animation, title == "Title" ? "Battle Simulator" : title == "Subtitle" ? "Place your army" : "Made with Unity", false).gameObject;
+            tween.Target = Text(title, animation, title == "Title" ? "Place your army" : title == "Subtitle" ? "Start the battle" : "Good luck", false).gameObject;
             tweens.Add(tween);
         }
         Set(animation.AddComponent<StartMenuAnimation>(), "_easyTweens", tweens.ToArray());
