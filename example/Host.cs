@@ -152,7 +152,7 @@ public static class Host
         return lines;
     }
 
-    /// <summary>The texts on screen that are new or changed since last asked, as "object: text".</summary>
+    /// <summary>The texts on screen that are new or changed since last asked, as "object: text", and those gone.</summary>
     public static List<string> TakeScreenChanges()
     {
         var lines = new List<string>();
@@ -169,7 +169,11 @@ public static class Host
             Shown[text] = text.text;
             if (!string.IsNullOrEmpty(text.text)) lines.Add(text.name + ": " + text.text);
         }
-        foreach (var gone in Shown.Keys.Where(t => !t || !t.isActiveAndEnabled).ToList()) Shown.Remove(gone);
+        foreach (var gone in Shown.Keys.Where(t => !t || !t.isActiveAndEnabled).ToList())
+        {
+            if (gone && !string.IsNullOrEmpty(Shown[gone])) lines.Add(gone.name + " (hidden)");
+            Shown.Remove(gone);
+        }
         return lines;
     }
 }
