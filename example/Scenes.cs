@@ -28,6 +28,7 @@ public static partial class Scenes
             e.AddComponent<EventSystem>();
             e.AddComponent<EventSystemDragScaller>();
             e.AddComponent<SetTargetFps>();
+            e.AddComponent<ConstTimeScale>();
         });
         MessageBox(canvas);
 

@@ -135,12 +135,7 @@ public class PlatformMover : MonoBehaviour
                         curWaitTimeAtDestination = curTargetPositionMoverDetails.WaitTimeAtDestination;
 
                         startPos = transform.position;
-                        endPos = curTargetPositionMoverDetails.EndPosition.position;
-
                         startScale = transform.localScale;
-                        // Needs a scale target, so ScaleMoverDetails must have a usable first
-                        // entry.
-                        endScale = curTargetScaleMoverDetails.EndScale.localScale;
 
                         if (PositionMoverDetails.Count != 0)
                         {
@@ -172,6 +167,11 @@ public class PlatformMover : MonoBehaviour
 
                             curTargetScaleMoverDetails = ScaleMoverDetails[lastRandom];
                         }
+
+                        endPos = curTargetPositionMoverDetails.EndPosition.position;
+                        // Needs a scale target, so ScaleMoverDetails must have a usable first
+                        // entry.
+                        endScale = curTargetScaleMoverDetails.EndScale.localScale;
                     }
 
 					break;
@@ -191,8 +191,6 @@ public class PlatformMover : MonoBehaviour
 
 
 
-        // The new target's easing is used for the return leg, because targets are swapped only
-        // after MovingFrom ends.
         transform.position = Vector3.Lerp(start, end, Easings.CalculateEasingType(dt, curTargetPositionMoverDetails.EasingType));
     }
 

@@ -99,7 +99,7 @@ public class ProximityBombScript : MonoBehaviour
         return colliders.Any(x =>
         {
             var element=x.GetComponent<ElementHealth>();
-            if (element && element.UnitMark.Side != this.UnitMark.Side)
+            if (element && element.UnitMark && element.UnitMark.Side != this.UnitMark.Side)
             {
                 return true;
             }

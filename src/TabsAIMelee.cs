@@ -56,7 +56,7 @@ public class TabsAIMelee : UserControlThirdPerson
 
     /// <summary>
     /// Measures the angle to lookPos in local space, so it must run after lookPos is set in Update.
-    /// Only a positive angle above 20 degrees fails; any negative angle passes this check.
+    /// An angle above 20 degrees to either side fails.
     /// </summary>
     private bool CanAttack()
     {
@@ -68,7 +68,7 @@ public class TabsAIMelee : UserControlThirdPerson
 
 
         //слишком большой угол до цели
-        if (angleToTarget > 20)
+        if (Mathf.Abs(angleToTarget) > 20)
             return false;
 
         //движется к цели

@@ -202,6 +202,15 @@ public class JobTests : GameTest
         Assert.True(enemy.Health.Hp < 0);
         Assert.Contains(enemy.GetComponentsInChildren<ElementHealth>(), part => part.Health < part.MaxHealth);
         Assert.Equal(1, winners.Distinct().Single());
+
+        GameStorageManager.UnlockLevel(3);
+        Load("CustomBattle");
+        Place("Bomber", -8, -3);
+        Place("Swordsman", -10, 3);
+        var bomb = All<Exploder>().Single();
+        Do("click StartBattle");
+        Host.Wait(3);
+        Assert.True(bomb.IsExploded);
     }
 
     [Fact]
@@ -265,6 +274,8 @@ public class JobTests : GameTest
         Place("Swordsman", 0, -6);
         Do("click StartBattle", "click PauseButton", "click Menu");
         Assert.Equal("MainScene", Scene);
+        Host.Wait(2);
+        Assert.True(Shown("Title"));
     }
 
     [Fact]
@@ -295,6 +306,22 @@ public class JobTests : GameTest
         Assert.Equal(new[] { 4f, 2f }, new[] { platform.position.z, platform.localScale.x }.Select(v => (float)System.Math.Round(v, 2)));
         Host.Wait(3.6f);
         Assert.Equal(new[] { 0f, 1f }, new[] { platform.position.z, platform.localScale.x }.Select(v => (float)System.Math.Round(v, 2)));
+
+        // Each later trip goes to its drawn target with that target's own easing and hold, until
+        // one has gone to the second target.
+        var toFirst = true;
+        for (var trip = 0; trip < 30 && toFirst; trip++)
+        {
+            var z = platform.position.z;
+            for (var i = 0; i < 20 && platform.position.z == z; i++) Host.Wait(0.1f);
+            Host.Wait(0.4f);
+            toFirst = platform.position.z > 0;
+            Assert.InRange(platform.position.z, toFirst ? 0.05f : -1.1f, toFirst ? 0.4f : -0.7f);
+            Host.Wait(2.8f);
+            Assert.InRange(platform.position.z, toFirst ? 3.99f : -3.85f, toFirst ? 4.01f : -3.2f);
+            Host.Wait(2.5f);
+        }
+        Assert.False(toFirst);
     }
 
     [Fact]
@@ -332,11 +359,14 @@ public class JobTests : GameTest
         target.position = new Vector3(0, 0, 0.4f);
         Host.Wait(0.05f);
         Assert.Equal(Vector3.zero, ai.state.move);
-        Assert.Equal(1, ai.state.actionIndex);
         target.position = new Vector3(0, 0, 0.7f);
         Host.Wait(0.05f);
         Assert.Equal(Vector3.zero, ai.state.move);
+        Assert.Equal(1, ai.state.actionIndex);
         target.position = new Vector3(0.4f, 0, -0.2f);
+        Host.Wait(0.05f);
+        Assert.Equal(0, ai.state.actionIndex);
+        target.position = new Vector3(-0.4f, 0, 0);
         Host.Wait(0.05f);
         Assert.Equal(0, ai.state.actionIndex);
         target.position = new Vector3(0, 0, 0.8f);
