@@ -9,8 +9,6 @@ public class EasyTween : MonoBehaviour
 
     private GameObject TargetObject { get { return Target ? Target : gameObject; } }
 
-    public bool IsObjectOpened() { return TargetObject.activeSelf; }
-
     public void OpenCloseObjectAnimation() { TargetObject.SetActive(!TargetObject.activeSelf); }
 }
 

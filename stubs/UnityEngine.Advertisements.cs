@@ -16,9 +16,7 @@ namespace UnityEngine.Advertisements
     {
         private static readonly Dictionary<string, ShowResult> Ready = new Dictionary<string, ShowResult>();
 
-        public static bool isInitialized { get; private set; }
-
-        public static void Initialize(string gameId, bool testMode = false) { isInitialized = true; }
+        public static void Initialize(string gameId, bool testMode = false) { }
 
         public static bool IsReady(string placementId) { return placementId != null && Ready.ContainsKey(placementId); }
 
@@ -37,11 +35,7 @@ namespace UnityEngine.Advertisements
         /// <summary>Stand-in only: the next Show of this placement reports the given result.</summary>
         public static void MakeReadyForTest(string placementId, ShowResult result) { Ready[placementId] = result; }
 
-        /// <summary>Stand-in only: forgets ready placements and initialisation.</summary>
-        public static void Reset()
-        {
-            Ready.Clear();
-            isInitialized = false;
-        }
+        /// <summary>Stand-in only: forgets ready placements.</summary>
+        public static void Reset() { Ready.Clear(); }
     }
 }
