@@ -86,7 +86,7 @@ public static partial class Scenes
                     gun.RotationSpeed = 30;
                     gun.RealoadTime = 2;
                     gun.FrontAngle = 10;
-                    gun.ProjectilePower = 5.5f;
+                    gun.ProjectilePower = 11;
                     gun.Spread = 2;
                     gun.FireDelay = 0.5f;
                     gun.FireMark = Make("Muzzle", g, m => m.transform.localRotation = Quaternion.Euler(-30, 0, 0), new Vector3(0, 1, 1.2f)).transform;
@@ -135,7 +135,6 @@ public static partial class Scenes
                     p.AddComponent<SphereCollider>().radius = 0.2f;
                     var shell = p.AddComponent<ExplodingProjectile>();
                     shell.InitExplodeOnContact = true;
-                    shell.ExplosionDelay = 1.3f;
                     shell.ExplosionRange = 3;
                     shell.Damage = 120;
                     p.AddComponent<Exploder>().ExplosionPrefab = Prefab("Explosion");

@@ -153,14 +153,14 @@ public class CannonScript : MonoBehaviour
     }
 
     /// <summary>
-    /// A ProjectileScript on the root shows up in both GetComponents and GetComponentsInChildren,
-    /// because the latter includes the root itself.
+    /// GetComponentsInChildren includes the root itself, so the root's ProjectileScripts are left
+    /// out of it and each script is listed once.
     /// </summary>
     private List<ProjectileScript> InstantiteProjectile()
     {
         var projectile = Instantiate(this.ProjectilePrefab, this.FireMark.position, this.FireMark.rotation) as Transform;
         var ret=projectile.GetComponents<ProjectileScript>().ToList();
-        ret.AddRange(projectile.GetComponentsInChildren<ProjectileScript>());
+        ret.AddRange(projectile.GetComponentsInChildren<ProjectileScript>().Except(ret));
         return ret;
     }
 

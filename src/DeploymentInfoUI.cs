@@ -98,8 +98,7 @@ public class DeploymentInfoUI : MonoBehaviour
         }
         else
         {
-            // Range text is not cleared and keeps the previous unit's value.
-            this.TitleText.text = this.SpeedText.text = this.HpPerPartText.text = this.TotalHpText.text = this.DamageText.text = string.Empty;
+            this.TitleText.text = this.RangeText.text = this.SpeedText.text = this.HpPerPartText.text = this.TotalHpText.text = this.DamageText.text = string.Empty;
         }
     }
 }

@@ -18,8 +18,8 @@ public class ExplodingProjectile : ProjectileScript
 
     private void Start()
     {
-        // When set, the fuse already starts at spawn, so ExplosionDelay counts from launch.
-        if (InitExplodeOnContact)
+        // When cleared, the fuse starts at spawn, so ExplosionDelay counts from launch.
+        if (!InitExplodeOnContact)
         {
             StartCoroutine(ExplodeCor());
         }

@@ -38,7 +38,7 @@ public class InputManager : MonoBehaviour
 	}
  
    /// <summary>
-   /// The mouse pointer is checked first, then every active touch by its index.
+   /// The mouse pointer is checked first, then every active touch by its finger id.
    /// </summary>
    public bool IsTouchOverGui()
     {
@@ -49,7 +49,7 @@ public class InputManager : MonoBehaviour
         bool interact = false;
         for (int i = 0; i < Input.touchCount; i++)
         {
-            bool isInteract = EventSystem.current.IsPointerOverGameObject(i);
+            bool isInteract = EventSystem.current.IsPointerOverGameObject(Input.GetTouch(i).fingerId);
  
             if (isInteract)
             {

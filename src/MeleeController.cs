@@ -64,7 +64,7 @@ public class MeleeController : MonoBehaviour
         {
             IsMoving = true;
             // On the frame the timer fires, the unit does not move. Between attacks it keeps
-            // walking.
+            // walking and does not attack.
             if (_moveAttackTimer > MoveAttackTimer)
             {
                 IsAttacking = IsInFrontOfTarget(Enemy.transform);
@@ -72,6 +72,7 @@ public class MeleeController : MonoBehaviour
             }
             else
             {
+                IsAttacking = false;
                 _moveAttackTimer += Time.deltaTime;
                 Move();
             }

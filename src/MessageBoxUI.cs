@@ -27,8 +27,10 @@ public class MessageBoxUI : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Clears the static reference so ShowMessage does nothing after the box is destroyed.
-        _messageBoxUI = null;
+        // Clears the static reference so ShowMessage does nothing after the box is destroyed, unless
+        // a newer box has already taken over.
+        if (_messageBoxUI == this)
+            _messageBoxUI = null;
     }
 
     public static void ShowMessage(string text, MessageTypeEnum messageType = MessageTypeEnum.Nofication)

@@ -37,6 +37,9 @@ public class PlatformMover : MonoBehaviour
 
 	private PlatformMoverState curState;
 
+	private int lastPositionRandom = -1;
+	private int lastScaleRandom = -1;
+
 	/// <summary>
 	/// Both lists must be assigned in the inspector, since Count is read before any null check.
 	/// </summary>
@@ -139,33 +142,29 @@ public class PlatformMover : MonoBehaviour
 
                         if (PositionMoverDetails.Count != 0)
                         {
-                            // lastRandom is reset on every pass, so the redraw below never runs
-                            // and repeat picks are possible.
-                            int lastRandom = -1;
                             int randomIndex = Random.Range(0, PositionMoverDetails.Count);
-                            if(randomIndex == lastRandom)
+                            if(randomIndex == lastPositionRandom)
                             {
                                 randomIndex = Random.Range(0, PositionMoverDetails.Count);
                             }
 
-                            lastRandom = randomIndex;
+                            lastPositionRandom = randomIndex;
 
-                            curTargetPositionMoverDetails = PositionMoverDetails[lastRandom];
+                            curTargetPositionMoverDetails = PositionMoverDetails[lastPositionRandom];
                         }
 
                         if (ScaleMoverDetails.Count != 0)
                         {
-                            int lastRandom = -1;
                             int randomIndex = Random.Range(0, ScaleMoverDetails.Count);
 
-                            if(randomIndex == lastRandom)
+                            if(randomIndex == lastScaleRandom)
                             {
                                 randomIndex = Random.Range(0, ScaleMoverDetails.Count);
                             }
 
-                            lastRandom = randomIndex;
+                            lastScaleRandom = randomIndex;
 
-                            curTargetScaleMoverDetails = ScaleMoverDetails[lastRandom];
+                            curTargetScaleMoverDetails = ScaleMoverDetails[lastScaleRandom];
                         }
 
                         endPos = curTargetPositionMoverDetails.EndPosition.position;
@@ -182,7 +181,7 @@ public class PlatformMover : MonoBehaviour
 
     private void UpdatePositionAnim(Vector3 start, Vector3 end)
     {
-        if (endPos == null || passedTime <= 0.0f)
+        if (endPos == null || MoveTime <= 0.0f)
             return;
 
         // Progress from 0 to 1 as passedTime counts down; with MoveTime 2 and passedTime 0.5 it is
@@ -196,7 +195,7 @@ public class PlatformMover : MonoBehaviour
 
     private void UpdateScaleAnim(Vector3 start, Vector3 end)
     {
-        if (endScale == null || passedTime <= 0.0f)
+        if (endScale == null || MoveTime <= 0.0f)
             return;
 
         float dt = 1.0f - passedTime / MoveTime;

@@ -180,8 +180,8 @@ public class ScriptManager : MonoBehaviour
     }
 
     /// <summary>
-    /// GetComponentsInChildren also includes the Transform itself, so components on the root appear
-    /// twice in the result.
+    /// GetComponentsInChildren also includes the Transform itself, so the root's components are left
+    /// out of it and each appears once in the result.
     /// </summary>
     public static List<T> GetComponentsSelfChildren<T>(Transform transform)
         where T : Component
@@ -195,7 +195,7 @@ public class ScriptManager : MonoBehaviour
             if (cached == null)
             {
                 var result = transform.GetComponents<T>().ToList();
-                result.AddRange(transform.GetComponentsInChildren<T>().ToList());
+                result.AddRange(transform.GetComponentsInChildren<T>().Except(result).ToList());
 
                 if (result.Count == 0)
                 {

@@ -27,8 +27,8 @@ public class ValueChangedEventArgs
 }
 
 /// <summary>
-/// The typed properties hide the base ones, so code holding the base type reads the base
-/// properties, which these constructors never set.
+/// The typed properties hide the base ones; the constructors set both, so code holding the base
+/// type reads the same values.
 /// </summary>
 public class ValueChangedEventArgs<T> : ValueChangedEventArgs
 {
@@ -36,12 +36,12 @@ public class ValueChangedEventArgs<T> : ValueChangedEventArgs
     {
     }
 
-    public ValueChangedEventArgs(T newValue)
+    public ValueChangedEventArgs(T newValue) : base(newValue)
     {
         NewValue = newValue;
     }
 
-    public ValueChangedEventArgs(T newValue, T oldValue)
+    public ValueChangedEventArgs(T newValue, T oldValue) : base(newValue, oldValue)
     {
         NewValue = newValue;
         OldValue = oldValue;

@@ -197,7 +197,15 @@ public class JobTests : GameTest
         Assert.True(enemy.transform.position.z < 9);
         Assert.True(enemy.IsAlive);
 
-        Host.Wait(10);
+        // Walking in to close range, the enemy swings once a timer, not on every step.
+        var enemyMelee = enemy.GetComponent<MeleeController>();
+        var swingSteps = 0;
+        for (var frame = 0; frame < 600; frame++)
+        {
+            Host.Wait(Host.FrameTime);
+            swingSteps = enemy.IsAlive && enemyMelee.IsMoving && enemyMelee.IsAttacking ? swingSteps + 1 : 0;
+            Assert.True(swingSteps < 2);
+        }
         Assert.False(enemy.IsAlive);
         Assert.True(enemy.Health.Hp < 0);
         Assert.Contains(enemy.GetComponentsInChildren<ElementHealth>(), part => part.Health < part.MaxHealth);
@@ -211,6 +219,28 @@ public class JobTests : GameTest
         Do("click StartBattle");
         Host.Wait(3);
         Assert.True(bomb.IsExploded);
+
+        // The cannon launches its shell once at its power; the shell goes off on contact, or on
+        // its fuse once the contact flag is cleared.
+        Load("Level5");
+        Place("Cannon", 0, -6);
+        Do("click StartBattle");
+        var gun = All<CannonScript>().Single();
+        var shell = NextShell(null);
+        Assert.InRange(shell.Rigidbody.velocity.magnitude, gun.ProjectilePower - 0.5f, gun.ProjectilePower + 0.5f);
+        Host.Wait(0.5f);
+        Assert.False(shell.IsExpoded);
+        gun.ProjectilePrefab.GetComponent<ExplodingProjectile>().InitExplodeOnContact = false;
+        gun.ProjectilePrefab.GetComponent<ExplodingProjectile>().ExplosionDelay = 0.3f;
+        shell = NextShell(shell);
+        Host.Wait(0.4f);
+        Assert.False(shell);
+    }
+
+    private static ExplodingProjectile NextShell(ExplodingProjectile last)
+    {
+        for (var frame = 0; frame < 600 && All<ExplodingProjectile>().All(s => s == last); frame++) Host.Wait(Host.FrameTime);
+        return All<ExplodingProjectile>().Single(s => s != last);
     }
 
     [Fact]
@@ -322,6 +352,17 @@ public class JobTests : GameTest
             Host.Wait(2.5f);
         }
         Assert.False(toFirst);
+
+        // At a slower speed a leg's last step overshoots its time, and still ends on the target.
+        Place("Swordsman", 0, -6);
+        Do("click StartBattle", "click SpeedDown");
+        var last = platform.position.z;
+        for (var i = 0; i < 1000 && !(last < -3 && platform.position.z == last); i++)
+        {
+            last = platform.position.z;
+            Host.Wait(0.1f);
+        }
+        Assert.Equal(-4f, (float)System.Math.Round(platform.position.z, 4));
     }
 
     [Fact]
@@ -339,7 +380,7 @@ public class JobTests : GameTest
         Assert.Same(body, ScriptManager.GetComponentSelf<Rigidbody>(unit.transform));
         Assert.Same(box, ScriptManager.GetComponentSelf<BoxCollider>(unit.transform));
         Assert.Same(sphere, ScriptManager.GetComponentSelfChildren<SphereCollider>(unit.transform));
-        Assert.Equal(new Collider[] { box, box, sphere }, ScriptManager.GetComponentsSelfChildren<Collider>(unit.transform));
+        Assert.Equal(new Collider[] { box, sphere }, ScriptManager.GetComponentsSelfChildren<Collider>(unit.transform));
         Object.Destroy(box);
         Host.Wait(0.05f);
         Assert.Same(box, ScriptManager.GetComponentSelf<BoxCollider>(unit.transform));
