@@ -158,7 +158,7 @@ public class CannonScript : MonoBehaviour
     /// </summary>
     private List<ProjectileScript> InstantiteProjectile()
     {
-        var projectile = Instantiate(this.ProjectilePrefab, this.FireMark.position, this.FireMark.rotation) as Transform;
+        var projectile = Instantiate(this.ProjectilePrefab, this.FireMark.position, this.FireMark.rotation);
         var ret=projectile.GetComponents<ProjectileScript>().ToList();
         ret.AddRange(projectile.GetComponentsInChildren<ProjectileScript>().Except(ret));
         return ret;
@@ -227,8 +227,7 @@ public class CannonScript : MonoBehaviour
         var allUnits = this.UnitManager.GetAllUnits();
         // Enemies are living units of a different side. They are sorted by straight-line distance
         // from the cannon.
-        var ret = allUnits.Where(x => x.Side != this.ConnectedUnit.Side && x.UnitBase.IsAlive && x.transform != this.transform).OrderBy(x => Vector3.Distance(this.transform.position, x.transform.position)).FirstOrDefault();
-        return ret;
+        return allUnits.Where(x => x.Side != this.ConnectedUnit.Side && x.UnitBase.IsAlive && x.transform != this.transform).OrderBy(x => Vector3.Distance(this.transform.position, x.transform.position)).FirstOrDefault();
     }
 
     /// <summary>

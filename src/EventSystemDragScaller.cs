@@ -7,8 +7,6 @@ public class EventSystemDragScaller : MonoBehaviour
     private int referenceDPI = 100;
     private float referencePixelDrag = 8f;
 
-    public EventSystemDragScaller() { }
-
     void Start()
     {
         this.SetDragThreshold();
@@ -20,7 +18,6 @@ public class EventSystemDragScaller : MonoBehaviour
     /// </summary>
     private void SetDragThreshold()
     {
-        int temp = EventSystem.current.pixelDragThreshold;
         EventSystem.current.pixelDragThreshold = Mathf.RoundToInt(Screen.dpi / this.referenceDPI * this.referencePixelDrag);
     }
 }

@@ -49,9 +49,7 @@ public class InputManager : MonoBehaviour
         bool interact = false;
         for (int i = 0; i < Input.touchCount; i++)
         {
-            bool isInteract = EventSystem.current.IsPointerOverGameObject(Input.GetTouch(i).fingerId);
- 
-            if (isInteract)
+            if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(i).fingerId))
             {
                 interact = true;
             }

@@ -3,9 +3,6 @@
 /// </summary>
 public class LevelModel
 {
-    public LevelModel()
-    {
-    }
     public bool IsUnlocked { get; set; }
     public int Number { get; set; }
 }

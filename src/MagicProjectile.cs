@@ -23,8 +23,7 @@ public class MagicProjectile : HomingProjectile
     {
         var step = Time.deltaTime * Speed;
         // Moves by position, at most Speed units per second, and never past the target.
-        var position = Vector3.MoveTowards(transform.position, target.transform.position, step);
-        transform.position = position;
+        transform.position = Vector3.MoveTowards(transform.position, target.transform.position, step);
     }
 
     protected override void OnCollisionEnter(Collision collision)

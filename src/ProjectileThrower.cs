@@ -72,7 +72,7 @@ public class ProjectileThrower : MonoBehaviour
 
     private ProjectileScript InstantiteProjectile()
     {
-        var projectile = Instantiate(this.ProjectilePrefab, this.FireMark.position, this.FireMark.rotation) as Transform;
+        var projectile = Instantiate(this.ProjectilePrefab, this.FireMark.position, this.FireMark.rotation);
         return projectile.GetComponent<ProjectileScript>();
     }
 

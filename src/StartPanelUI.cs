@@ -19,8 +19,7 @@ public class StartPanelUI : MonoBehaviour
         // The stored value is offset by one before the comparison, so the lock lifts when
         // MaxUnlockedLevel returns 9 or more.
         var maxLevel = GameStorageManager.MaxUnlockedLevel() + 1;
-        var flag = maxLevel >= 10;
-        if(flag)
+        if(maxLevel >= 10)
         {
             this.LockImage.enabled = false;
         }
@@ -60,8 +59,7 @@ public class StartPanelUI : MonoBehaviour
         }
 
         var maxLevel = GameStorageManager.MaxUnlockedLevel() + 1;
-        var flag = maxLevel >= 10;
-        if (flag)
+        if (maxLevel >= 10)
         {
             // Set before the load so repeated clicks during loading do nothing.
             this._isLoading = true;

@@ -15,8 +15,6 @@ public class TabsAIMelee : UserControlThirdPerson
     public float StoppingDistance = 0.5f; //дистанция, на которой остановится юнит
     public float StoppingThreshold = 1.5f; //множитель - если юнит остановлен, то он продожит стоять, пока дистанция не увеличится на такой множитель
 
-    public TabsAIMelee() {}
-
     protected override void Update()
     {
 
@@ -24,33 +22,31 @@ public class TabsAIMelee : UserControlThirdPerson
             return;
 
 
-        var agent = this;
-
-        var dir = (agent.MoveTarget.position - transform.position); //направление на цель
+        var dir = (MoveTarget.position - transform.position); //направление на цель
         dir.y = 0; //3d движение, но в нашей игре - на плоскости. 
 
         var charSpeed = this.walkByDefault ? 0.5f : 1;
         // Hysteresis: a moving unit stops at StoppingDistance, but a stopped unit only moves again
         // beyond StoppingDistance * StoppingThreshold. With the defaults it stops at 0.5 and
         // resumes past 0.75, which prevents jitter at the boundary.
-        var stoppingDist = (agent.state.move != Vector3.zero ? this.StoppingDistance : this.StoppingDistance * this.StoppingThreshold); //считаем дистанцию остановки
+        var stoppingDist = (state.move != Vector3.zero ? this.StoppingDistance : this.StoppingDistance * this.StoppingThreshold); //считаем дистанцию остановки
         //движение к цели - дистанция больше  - можно двигаться. небольшое отличие от оригинала - множитель на скорость перемещения
-        agent.state.move = (dir.magnitude > stoppingDist ? dir.normalized * charSpeed : Vector3.zero);
+        state.move = (dir.magnitude > stoppingDist ? dir.normalized * charSpeed : Vector3.zero);
         
         Debug.Log("state.move "+ state.move);
 
         //смотреть на цель
-        agent.state.lookPos = MoveTarget.position + transform.right * -0.2f; //мне нужно смотреть куда-то. крутим куда-то в сторону от цели чтобы все не в кучу
+        state.lookPos = MoveTarget.position + transform.right * -0.2f; //мне нужно смотреть куда-то. крутим куда-то в сторону от цели чтобы все не в кучу
 
         // Overwritten just below; CanAttack alone decides the final index.
-        agent.state.actionIndex = 1; //action index под правую кнопку мыши
+        state.actionIndex = 1; //action index под правую кнопку мыши
         if (CanAttack())
         { 
-            agent.state.actionIndex = 1;
+            state.actionIndex = 1;
             Debug.Log("CanAttack()");
         } else
         {
-            agent.state.actionIndex = 0;
+            state.actionIndex = 0;
         }
     }
 
@@ -60,9 +56,7 @@ public class TabsAIMelee : UserControlThirdPerson
     /// </summary>
     private bool CanAttack()
     {
-        var agent = this;
-
-        Vector3 localDirTarget = agent.state.lookPos - transform.position;
+        Vector3 localDirTarget = state.lookPos - transform.position;
         localDirTarget = Quaternion.Inverse(transform.rotation) * localDirTarget;
         var angleToTarget = Mathf.Atan2(localDirTarget.x, localDirTarget.z) * Mathf.Rad2Deg;
 
@@ -72,7 +66,7 @@ public class TabsAIMelee : UserControlThirdPerson
             return false;
 
         //движется к цели
-        if (agent.state.move != Vector3.zero)
+        if (state.move != Vector3.zero)
             return false;
 
         return true;

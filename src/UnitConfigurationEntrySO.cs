@@ -6,7 +6,6 @@ using System;
 [Serializable]
 public class UnitConfigurationEntrySO
 {
-    public UnitConfigurationEntrySO() { }
     public UnitTypeEnum UnitType;
     public int Damage;
     public int TotalHealth = 1000;

@@ -7,7 +7,5 @@ using UnityEngine;
 [CreateAssetMenu(fileName = "UnitConfig", menuName = "UnitConfiguration/Config Model", order = 1)]
 public class UnitConfigurationListSO : ScriptableObject
 {
-
-    public UnitConfigurationListSO() { }
     public List<UnitConfigurationEntrySO> UnitsConfigurations = new List<UnitConfigurationEntrySO>();
 }

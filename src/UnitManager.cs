@@ -85,8 +85,7 @@ public class UnitManager : MonoBehaviour
                 return;
             }
 
-            var baseScript = mark.UnitBase;
-            baseScript.UnitDie += UnitBase_UnitDie;
+            mark.UnitBase.UnitDie += UnitBase_UnitDie;
             this._allUnits.Add(mark);
         }
     }

@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UnitModel : MonoBehaviour
 {
-    public UnitModel() { }
     // Use this for initialization
     void Start()
     {

@@ -24,10 +24,8 @@ public class WeaponPin : MonoBehaviour
         // Rotation is eased by deltaTime times SpeedRotation, while position uses SpeedPosition as
         // its Lerp factor, which is clamped to 1. At the default 20 the position snaps straight to
         // PinTo.
-        var rotation = Quaternion.Lerp(transform.rotation, PinTo.transform.rotation, Time.deltaTime * SpeedRotation);
-        transform.rotation = rotation;
-        var position = Vector3.Lerp(transform.position, this.PinTo.transform.position, this.SpeedPosition);
-        transform.position = position;
+        transform.rotation = Quaternion.Lerp(transform.rotation, PinTo.transform.rotation, Time.deltaTime * SpeedRotation);
+        transform.position = Vector3.Lerp(transform.position, this.PinTo.transform.position, this.SpeedPosition);
     }
 
 }
