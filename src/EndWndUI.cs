@@ -301,6 +301,6 @@ public class EndWndUI : MonoBehaviour
         _loadingSw = true;
 
         LevelPersistent.OpenLevelSelect = true; //показать после загрузки
-        SceneManager.LoadScene("MainScene");
+        SceneManager.LoadScene(Consts.Scenes.MainScene);
     }
 }

@@ -20,7 +20,7 @@ public class GameStorageManager
     {
         get
         {
-            string modelJsonString = PlayerPrefs.GetString("LevelsKey");
+            string modelJsonString = PlayerPrefs.GetString(Consts.PlayerPrefs.LevelsKey);
 
             try
             {
@@ -46,7 +46,7 @@ public class GameStorageManager
         set
         {
             string json = JsonConvert.SerializeObject(value);
-            PlayerPrefs.SetString("LevelsKey", json);
+            PlayerPrefs.SetString(Consts.PlayerPrefs.LevelsKey, json);
         }
     }
 
@@ -113,7 +113,7 @@ public class GameStorageManager
     {
         try
         {
-            return (LanguageEnum) PlayerPrefs.GetInt("LanguageKey");
+            return (LanguageEnum) PlayerPrefs.GetInt(Consts.PlayerPrefs.LanguageKey);
         }
         catch (Exception exception)
         {
@@ -127,7 +127,7 @@ public class GameStorageManager
     {
         try
         {
-            PlayerPrefs.SetInt("LanguageKey", (int) LanguageChangeManager.CurrentLanguage);
+            PlayerPrefs.SetInt(Consts.PlayerPrefs.LanguageKey, (int) LanguageChangeManager.CurrentLanguage);
         }
         catch (Exception exception)
         {

@@ -134,7 +134,7 @@ public class LevelManagerUI : MonoBehaviour
 
             // Scene names must follow "Level" plus the zero-based number, for example Level0, and
             // be added to the build.
-            string levelName = $"{"Level"}{level.Model.Number}";
+            string levelName = $"{Consts.Scenes.LevelScene}{level.Model.Number}";
             LevelPersistent.SaveLevel(levelName, level.Model.Number);
 
             SceneManager.LoadScene(levelName);

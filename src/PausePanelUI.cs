@@ -23,7 +23,7 @@ public class PausePanelUI : MonoBehaviour
 
         // Guards against loading the menu scene twice from repeated clicks.
         this._isLoading = true;
-        SceneManager.LoadScene("MainScene");
+        SceneManager.LoadScene(Consts.Scenes.MainScene);
     }
 
     public void Show()

@@ -66,8 +66,8 @@ public class StartPanelUI : MonoBehaviour
             ShowAd();
             // Saved with -1 before the scene load, so the CustomBattle scene reads this entry as
             // it starts.
-            LevelPersistent.SaveLevel("CustomBattle", -1);
-            SceneManager.LoadScene("CustomBattle");
+            LevelPersistent.SaveLevel(Consts.Scenes.CustomBattleLevel, -1);
+            SceneManager.LoadScene(Consts.Scenes.CustomBattleLevel);
         }
         else
         {
