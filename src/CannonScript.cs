@@ -181,9 +181,9 @@ public class CannonScript : MonoBehaviour
             );
     }
 
-    void IgnoreCollisions(List<ProjectileScript> projectileArrows, List<Collider> colliders)
+    void IgnoreCollisions(List<ProjectileScript> projectiles, List<Collider> colliders)
     {
-        projectileArrows.ForEach(projectile => projectile.Colliders.ForEach(x =>
+        projectiles.ForEach(projectile => projectile.Colliders.ForEach(x =>
                 {
                     colliders.ForEach(c => Physics.IgnoreCollision(x, c));
                 }));
@@ -197,9 +197,9 @@ public class CannonScript : MonoBehaviour
     {
         Vector3 vectorToTarget = pos - transform.position;
         vectorToTarget.Normalize();
-        var newRotMatrix = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(vectorToTarget), this.RotationSpeed * Time.deltaTime);
-        newRotMatrix = Quaternion.Euler(new Vector3(0,newRotMatrix.eulerAngles.y,0));
-        transform.rotation = newRotMatrix;
+        var newRotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(vectorToTarget), this.RotationSpeed * Time.deltaTime);
+        newRotation = Quaternion.Euler(new Vector3(0,newRotation.eulerAngles.y,0));
+        transform.rotation = newRotation;
     }
 
     /// <summary>

@@ -124,10 +124,10 @@ public class ChickenProjectile : HomingProjectile
 
     protected virtual void RareUpdate()
     {
-        var enemyUnits = UnitBase.GetClosestEnemy();
-        if (enemyUnits != null)
+        var closestEnemy = UnitBase.GetClosestEnemy();
+        if (closestEnemy != null)
         {
-            Target = enemyUnits.transform;
+            Target = closestEnemy.transform;
         }
     }
 

@@ -10,7 +10,7 @@ public class CollistionIgnorer : MonoBehaviour
 {
     private GameManager _gameManager;
     private List<WeaponBase> _weaponScripts;
-    private List<UnitBase> _unitMarks;
+    private List<UnitBase> _unitBases;
 
     public GameManager GameManager
     {
@@ -42,8 +42,8 @@ public class CollistionIgnorer : MonoBehaviour
     private void IgnoreCollision()
     {
         this._weaponScripts = UnityEngine.Object.FindObjectsOfType<WeaponBase>().ToList();
-        this._unitMarks = UnityEngine.Object.FindObjectsOfType<UnitBase>().ToList();
-        this._unitMarks.ForEach(x =>
+        this._unitBases = UnityEngine.Object.FindObjectsOfType<UnitBase>().ToList();
+        this._unitBases.ForEach(x =>
         {
             Collider col = x.Collider;
             if (col == null)
@@ -58,7 +58,7 @@ public class CollistionIgnorer : MonoBehaviour
 
     public void IgnoreCollisionWithCharacterControllers(ProjectileScript projectileScript)
     {
-        this._unitMarks.ForEach(x =>
+        this._unitBases.ForEach(x =>
         {
         });
     }

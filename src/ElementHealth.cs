@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class ElementHealth : MonoBehaviour
 {
-    public BodyPartTypeEnum BodyPartTypeType { get; private set; }
+    public BodyPartTypeEnum BodyPartType { get; private set; }
     public event Action<ElementHealth,int> TakeDamage;
     public event Action<ElementHealth> ElementDestoyed;
     public event Action<ElementHealth> ElementDisconnected;
@@ -76,7 +76,7 @@ public class ElementHealth : MonoBehaviour
 
     public void MarkType(BodyPartTypeEnum type)
     {
-        BodyPartTypeType = type;
+        BodyPartType = type;
         DebugBodyPartTypeEnum = type;
     }
 

@@ -37,7 +37,7 @@ public class EndWndUI : MonoBehaviour
     {
         this.UnitManager.StaleMate += UnitManager_StaleMate;
         this.UnitManager.Victory += UnitManager_Victory;
-        this.ConfinueButton.onClick.AddListener(ConfigurationClick);
+        this.ConfinueButton.onClick.AddListener(ContinueClick);
         this.RestartButton.onClick.AddListener(RestartClick);
         this.BtnUnlockForAd.onClick.AddListener(UnlockForAdClick);
     }
@@ -141,7 +141,7 @@ public class EndWndUI : MonoBehaviour
         this.Restart();
     }
 
-    private void ConfigurationClick()
+    private void ContinueClick()
     {
         this.Continue();
     }

@@ -109,7 +109,7 @@ public class GameStorageManager
     /// <summary>
     /// An unset key yields 0, which casts to whatever enum member has value 0.
     /// </summary>
-    public static LanguageEnum LoadLanguageFromPrefabs()
+    public static LanguageEnum LoadLanguageFromPrefs()
     {
         try
         {
@@ -123,7 +123,7 @@ public class GameStorageManager
         return LanguageEnum.English;
     }
 
-    public static void SaveLanguageInPrefabs()
+    public static void SaveLanguageInPrefs()
     {
         try
         {

@@ -47,7 +47,7 @@ public class LanguageChangeManager : MonoBehaviour
 
     private void SetSavedLanguage()
     {
-        CurrentLanguage = GameStorageManager.LoadLanguageFromPrefabs();
+        CurrentLanguage = GameStorageManager.LoadLanguageFromPrefs();
     }
 
     /// <summary>
@@ -125,6 +125,6 @@ public class LanguageChangeManager : MonoBehaviour
         RefreshUI();
         // Saving comes after the change to CurrentLanguage, so it has to persist the new value and
         // not the previous one.
-        GameStorageManager.SaveLanguageInPrefabs();
+        GameStorageManager.SaveLanguageInPrefs();
     }
 }

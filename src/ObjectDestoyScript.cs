@@ -24,7 +24,7 @@ public class ObjectDestoyScript : MonoBehaviour
     }
 
     private bool _isDestroyed;
-    void ElementHealthTakeDamage(ElementHealth element, int hp)
+    void ElementHealthTakeDamage(ElementHealth element, int damage)
     {
         lock (this)
         {

@@ -99,9 +99,9 @@ public class ProjectileThrower : MonoBehaviour
             curRotation.z + Random.Range(spread * -1, spread));
     }
 
-    void IgnoreCollisions(ProjectileScript projectileArrow, List<Collider> colliders)
+    void IgnoreCollisions(ProjectileScript projectile, List<Collider> colliders)
     {
-        projectileArrow.Colliders.ForEach(x =>
+        projectile.Colliders.ForEach(x =>
         {
             colliders.ForEach(c => Physics.IgnoreCollision(x, c));
         });

@@ -35,28 +35,28 @@ public class RagdollStatusUI : MonoBehaviour
     {
         // FirstOrDefault gives null for any part the ragdoll lacks, so each result may be null;
         // hand parts are not looked up here.
-        ElementHealth headHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.Head);
-        ElementHealth pelvisHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.Pelvis);
-        ElementHealth spineHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.Spine);
-        ElementHealth thighLHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.ThighL);
-        ElementHealth thighRHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.ThighR);
-        ElementHealth calfRHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.CalfR);
-        ElementHealth calfLHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.CalfL);
-        ElementHealth upperArmLHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.UpperArmL);
-        ElementHealth upperArmRHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.UpperArmR);
-        ElementHealth foreArmLHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.ForeArmL);
-        ElementHealth foreArmRHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.ForeArmR);
-        ElementHealth footRHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.FootR);
-        ElementHealth footLHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartTypeType == BodyPartTypeEnum.FootL);
+        ElementHealth headHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.Head);
+        ElementHealth pelvisHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.Pelvis);
+        ElementHealth spineHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.Spine);
+        ElementHealth thighLHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.ThighL);
+        ElementHealth thighRHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.ThighR);
+        ElementHealth calfRHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.CalfR);
+        ElementHealth calfLHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.CalfL);
+        ElementHealth upperArmLHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.UpperArmL);
+        ElementHealth upperArmRHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.UpperArmR);
+        ElementHealth foreArmLHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.ForeArmL);
+        ElementHealth foreArmRHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.ForeArmR);
+        ElementHealth footRHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.FootR);
+        ElementHealth footLHealth = ragdollManager.ElementHealths.FirstOrDefault(x => x.BodyPartType == BodyPartTypeEnum.FootL);
     }
 
     /// <summary>
-    /// Reads BodyPartTypeType first, so a null entry cannot be passed in; every case is empty, so
+    /// Reads BodyPartType first, so a null entry cannot be passed in; every case is empty, so
     /// it changes nothing yet.
     /// </summary>
     void DisplayHealth(ElementHealth elementHealth)
     {
-        switch (elementHealth.BodyPartTypeType)
+        switch (elementHealth.BodyPartType)
         {
             case BodyPartTypeEnum.Head:
                 break;

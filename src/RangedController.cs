@@ -153,8 +153,8 @@ public class RangedController : MeleeController
 
     private ProjectileScript InstantiteProjectile()
     {
-        var projectileGo = Instantiate(ProjectilePrefab, FireMark.position, FireMark.rotation);
-        return projectileGo.GetComponent<ProjectileScript>();
+        var projectile = Instantiate(ProjectilePrefab, FireMark.position, FireMark.rotation);
+        return projectile.GetComponent<ProjectileScript>();
     }
 
     public void ApplyForce(ProjectileScript projectile, float force)
@@ -171,8 +171,8 @@ public class RangedController : MeleeController
         projectile.transform.localEulerAngles = new Vector3(euler.x + Random.Range(spread*-1, spread), euler.y + Random.Range(spread * -1, spread), euler.z + Random.Range(spread * -1, spread));
     }
 
-    private void IgnoreCollisions(ProjectileScript projectileArrow, List<Collider> colliders)
+    private void IgnoreCollisions(ProjectileScript projectile, List<Collider> colliders)
     {
-        projectileArrow.Colliders.ForEach(x => colliders.ForEach(c => Physics.IgnoreCollision(x, c)));
+        projectile.Colliders.ForEach(x => colliders.ForEach(c => Physics.IgnoreCollision(x, c)));
     }
 }

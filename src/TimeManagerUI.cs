@@ -130,8 +130,8 @@ public class TimeManagerUI : MonoBehaviour {
 
     public void Play()
     {
-        var pausedStep = this.TimeSteps.First(x => Math.Abs(x.TimeMultiplier - 1f) < float.Epsilon);
-        this.SwitchToStep(pausedStep);
+        var playStep = this.TimeSteps.First(x => Math.Abs(x.TimeMultiplier - 1f) < float.Epsilon);
+        this.SwitchToStep(playStep);
     }
 
     public bool CanSwitchToNext(TimeStep timeStep)
